@@ -1,0 +1,12 @@
+/*
+ * Empty class with only a default constructor and no state.
+ */
+namespace Nordanix.NetworkServices
+{
+    class MgdError
+    {
+        public MgdError()
+        {
+        }
+    }
+}

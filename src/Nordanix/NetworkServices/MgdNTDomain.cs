@@ -1,0 +1,38 @@
+/*
+ * Wraps a native domain object built from a domain name. The constructor copies the name into
+ * unmanaged memory, allocates native storage and initializes the object from that name. It then
+ * frees the temporary name copy.
+ */
+using System;
+using System.Runtime.InteropServices;
+
+namespace Nordanix.NetworkServices {
+    public class MgdNTDomain {
+        unsafe protected NTDomain* ntDomain;
+        // copy of domain's name
+        protected string sName;
+        public string GetName()
+        {
+            return sName;
+        }
+        unsafe public MgdNTDomain(string asName)
+        {
+            sName = asName;
+            NTDomain* pNTDomain;
+            ushort* pus = StringNew.get(sName);
+            pNTDomain = (NTDomain*)Marshal.AllocHGlobal(8).ToPointer();
+            try {
+                if (((void*)pNTDomain) != null) {
+                    ntDomain = pNTDomain->Initialize(pus);
+                } else {
+                    ntDomain = (NTDomain*)null;
+                }
+            } catch {
+                // On failure the native block is released before the exception is rethrown.
+                Marshal.FreeHGlobal(new IntPtr(pNTDomain));
+                throw;
+            }
+            StringNew.free(pus);
+        }
+    }
+}
