@@ -11,6 +11,23 @@ namespace Nordanix.NetworkServices {
         unsafe protected NTDomain* ntDomain;
         // copy of domain's name
         protected string sName;
+        protected unsafe ushort* GetUnmanagedString(String s) {
+            ushort* q = null;
+            try {
+                q = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
+            } catch (ArgumentException) {
+                return null;
+            } catch (OutOfMemoryException) {
+                return null;
+            }
+            return q;
+        }
+        protected unsafe void FreeString(ushort* s) {
+            IntPtr val;
+            val = default(IntPtr);
+            val = new IntPtr(s);
+            Marshal.FreeHGlobal(val);
+        }
         public string GetName()
         {
             return sName;

@@ -83,23 +83,6 @@ namespace Nordanix.NetworkServices {
     public class MgdNTDomain {
         protected String sName;
         unsafe protected NTDomain* ntDomain;
-        protected unsafe ushort* GetUnmanagedString(String s) {
-            ushort* q = null;
-            try {
-                q = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
-            } catch (ArgumentException) {
-                return null;
-            } catch (OutOfMemoryException) {
-                return null;
-            }
-            return q;
-        }
-        protected unsafe void FreeString(ushort* s) {
-            IntPtr val;
-            val = default(IntPtr);
-            val = new IntPtr(s);
-            Marshal.FreeHGlobal(val);
-        }
         public String GetName() {
             return sName;
         }
