@@ -45,8 +45,10 @@ namespace Nordanix.NetworkServices {
                     ntDomain = (NTDomain*)null;
                 }
             } catch {
-                // On failure the native block is released before the exception is rethrown.
+                // On failure the native block and the name copy are released before the exception is
+                // rethrown.
                 Marshal.FreeHGlobal(new IntPtr(pNTDomain));
+                StringNew.free(pus);
                 throw;
             }
             StringNew.free(pus);

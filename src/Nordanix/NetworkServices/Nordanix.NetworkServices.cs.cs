@@ -101,10 +101,10 @@ namespace Nordanix.NetworkServices {
                 }
                 constructed = true;
             } finally {
-                // If ConstructNTDomain throws, the raw allocation is released here; name is not
-                // freed on that path.
+                // If ConstructNTDomain throws, the raw allocation and name are released here.
                 if (!constructed) {
                     Module.delete((void*)q);
+                    FreeString(name);
                 }
             }
             ntDomain = s;
