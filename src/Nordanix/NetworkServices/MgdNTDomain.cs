@@ -12,21 +12,18 @@ namespace Nordanix.NetworkServices {
         // copy of domain's name
         protected string sName;
         protected unsafe ushort* GetUnmanagedString(String s) {
-            ushort* q = null;
+            ushort* pStr = null;
             try {
-                q = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
+                pStr = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
             } catch (ArgumentException) {
                 return null;
             } catch (OutOfMemoryException) {
                 return null;
             }
-            return q;
+            return pStr;
         }
         protected unsafe void FreeString(ushort* s) {
-            IntPtr val;
-            val = default(IntPtr);
-            val = new IntPtr(s);
-            Marshal.FreeHGlobal(val);
+            Marshal.FreeHGlobal(new IntPtr(s));
         }
         public string GetName()
         {
@@ -39,10 +36,10 @@ namespace Nordanix.NetworkServices {
             ushort* pus = StringNew.get(sName);
             pNTDomain = (NTDomain*)Marshal.AllocHGlobal(8).ToPointer();
             try {
-                if (((void*)pNTDomain) != null) {
+                if (pNTDomain != null) {
                     ntDomain = pNTDomain->Initialize(pus);
                 } else {
-                    ntDomain = (NTDomain*)null;
+                    ntDomain = null;
                 }
             } catch {
                 // On failure the native block and the name copy are released before the exception is

@@ -10,22 +10,19 @@ namespace Nordanix.NetworkServices
     {
         unsafe protected ushort* GetUnmanagedString(string s)
         {
-            ushort* pStr = (ushort *) 0;
+            ushort* pStr = null;
             try{
-                IntPtr ip = Marshal.StringToHGlobalAuto(s);
-                pStr = (ushort *) ip.ToPointer();
+                pStr = (ushort *) Marshal.StringToHGlobalAuto(s).ToPointer();
             } catch( System.ArgumentException){
-                return (ushort *)0;
+                return null;
             } catch( System.OutOfMemoryException){
-                return (ushort *)0;
+                return null;
             }
             return pStr;
         }
         unsafe protected void FreeString(ushort* s)
         {
-            IntPtr ip;
-            ip = new IntPtr( (void*) s);
-            Marshal.FreeHGlobal(ip);
+            Marshal.FreeHGlobal(new IntPtr(s));
         }
     }
 }

@@ -61,23 +61,20 @@ partial class Module {
 namespace Nordanix.NetworkServices {
     public class MgdNTGroup {
         protected unsafe ushort* GetUnmanagedString(String s) {
-            ushort* q = null;
+            ushort* pStr = null;
             try {
                 // StringToHGlobalAuto memory must be released with FreeHGlobal, which FreeString
                 // does.
-                q = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
+                pStr = (ushort*)Marshal.StringToHGlobalAuto(s).ToPointer();
             } catch (ArgumentException) {
                 return null;
             } catch (OutOfMemoryException) {
                 return null;
             }
-            return q;
+            return pStr;
         }
         protected unsafe void FreeString(ushort* s) {
-            IntPtr val;
-            val = default(IntPtr);
-            val = new IntPtr(s);
-            Marshal.FreeHGlobal(val);
+            Marshal.FreeHGlobal(new IntPtr(s));
         }
     }
     public class MgdNTDomain {
@@ -90,24 +87,24 @@ namespace Nordanix.NetworkServices {
             sName = asName;
             // name may be null if conversion fails; it is still passed to ConstructNTDomain.
             ushort* name = GetUnmanagedString(sName);
-            var q = (NTDomain*)Module.@new(8);
-            NTDomain* s;
+            var pNTDomain = (NTDomain*)Module.@new(8);
+            NTDomain* domain;
             bool constructed = false;
             try {
-                if (q != null) {
-                    s = Module.ConstructNTDomain(q, name);
+                if (pNTDomain != null) {
+                    domain = Module.ConstructNTDomain(pNTDomain, name);
                 } else {
-                    s = null;
+                    domain = null;
                 }
                 constructed = true;
             } finally {
                 // If ConstructNTDomain throws, the raw allocation and name are released here.
                 if (!constructed) {
-                    Module.delete((void*)q);
+                    Module.delete(pNTDomain);
                     FreeString(name);
                 }
             }
-            ntDomain = s;
+            ntDomain = domain;
             // The unmanaged name is freed right after construction, so the native domain must not
             // keep that pointer.
             FreeString(name);

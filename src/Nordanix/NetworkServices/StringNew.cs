@@ -11,11 +11,9 @@ namespace Nordanix.NetworkServices
     {
         public unsafe static string getMgd(ushort* s)
         {
-            System.IntPtr ip;
-            ip = new IntPtr( (void*) s);
-            return Marshal.PtrToStringUni(ip);
+            return Marshal.PtrToStringUni(new IntPtr(s));
         }
-        public unsafe static ushort* @get(string s)
+        public unsafe static ushort* get(string s)
         {
             System.IntPtr ip = Marshal.StringToHGlobalAuto(s);
             // Each pointer returned here must later be passed to free.
@@ -23,9 +21,7 @@ namespace Nordanix.NetworkServices
         }
         public unsafe static void free(ushort* s)
         {
-            System.IntPtr ip;
-            ip = new IntPtr( (void*) s);
-            Marshal.FreeHGlobal(ip);
+            Marshal.FreeHGlobal(new IntPtr(s));
         }
     }
 }
