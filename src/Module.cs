@@ -302,8 +302,8 @@ internal partial class Module
         return true;
     }
     /// <summary>
-    /// Calls np on each of nElements consecutive 4-byte string slots starting at pElements; zero
-    /// elements does nothing, and the memory itself is not freed.
+    /// Calls DestroyString on each of nElements consecutive 4-byte string slots starting at
+    /// pElements; zero elements does nothing, and the memory itself is not freed.
     /// </summary>
     public static unsafe void DestroyStrings(ATL.t* pElements, uint nElements)
     {
@@ -314,7 +314,7 @@ internal partial class Module
             remaining = nElements;
             do
             {
-                np(current);
+                DestroyString(current);
                 current = (ATL.t*)((nint)current + 4);
                 remaining = remaining - 1U;
             }
@@ -322,12 +322,12 @@ internal partial class Module
         }
     }
     /// <summary>
-    /// Runs np on the string and, only when bit 0 of flags is set, also releases its storage with
-    /// delete; either way the same pointer is returned.
+    /// Runs DestroyString on the string and, only when bit 0 of flags is set, also releases its
+    /// storage with delete; either way the same pointer is returned.
     /// </summary>
     public static unsafe void* DeleteString(ATL.t* str, uint flags)
     {
-        np(str);
+        DestroyString(str);
         if ((flags & 1U) != 0U)
         {
             delete(str);
@@ -345,17 +345,17 @@ internal partial class Module
         ATL.w* infoMessages;
         ATL.w* openingMessages = (ATL.w*)((nint)error + 12);
         // Each access to element 0 first checks that the message array at offset 12 has a nonzero
-        // count, passing the same code GetStringAt uses for a bad index to nb; the check repeats
-        // before each of the three writes.
+        // count, passing the same code GetStringAt uses for a bad index to ThrowHResult; the check
+        // repeats before each of the three writes.
         if (0U >= ((uint)(*((int*)((nint)openingMessages + 4)))))
         {
-            nb(-2147024809);
+            ThrowHResult(-2147024809);
         }
-        mx((ATL.y*)(*((int*)openingMessages)), 40);
+        AppendChar((ATL.y*)(*((int*)openingMessages)), 40);
         infoMessages = (ATL.w*)((nint)error + 12);
         if (0U >= ((uint)(*((int*)((nint)infoMessages + 4)))))
         {
-            nb(-2147024809);
+            ThrowHResult(-2147024809);
         }
         ATL.y* firstMessage = (ATL.y*)(*((int*)infoMessages));
         // A null info counts as length 0, so only the two surrounding characters are appended.
@@ -363,13 +363,13 @@ internal partial class Module
             length = 0;
         else
             length = (int)(wcslen(info));
-        nw(firstMessage, info, length);
+        AppendChars(firstMessage, info, length);
         closingMessages = (ATL.w*)((nint)error + 12);
         if (0U >= ((uint)(*((int*)((nint)closingMessages + 4)))))
         {
-            nb(-2147024809);
+            ThrowHResult(-2147024809);
         }
-        mx((ATL.y*)(*((int*)closingMessages)), 41);
+        AppendChar((ATL.y*)(*((int*)closingMessages)), 41);
     }
     /// <summary>
     /// Prepares str for writing nLength characters by reading the CStringData header that sits 16
@@ -388,11 +388,11 @@ internal partial class Module
         {
             nLength = dataLength;
         }
-        // A reference count above 1 means the buffer is shared, so mz is called instead of growing
-        // in place.
+        // A reference count above 1 means the buffer is shared, so UnshareString is called instead
+        // of growing in place.
         if ((*((int*)((nint)data + 12))) > 1)
         {
-            mz(str, nLength);
+            UnshareString(str, nLength);
         }
         else
         {
@@ -415,23 +415,23 @@ internal partial class Module
                 {
                     newLength = nLength;
                 }
-                nc(str, newLength);
+                ReallocateString(str, newLength);
             }
         }
     }
     public static void ThrowOutOfMemory()
     {
-        nb(-2147024882);
+        ThrowHResult(EOutOfMemory);
     }
     /// <summary>
     /// Returns the address of string slot iElement, which is the data pointer plus iElement*4; an
-    /// index at or past the count first passes an error code to nb.
+    /// index at or past the count first passes an error code to ThrowHResult.
     /// </summary>
     public static unsafe ATL.t* GetStringAt(ATL.w* array, uint iElement)
     {
         if (iElement >= ((uint)(*((int*)((nint)array + 4)))))
         {
-            nb(-2147024809);
+            ThrowHResult(-2147024809);
         }
         return (ATL.t*)((int)(iElement * 4U) + (*((int*)array)));
     }
@@ -456,15 +456,15 @@ internal partial class Module
         return ((ATL.w*)((nint)error + 12));
     }
     /// <summary>
-    /// Hands both string objects to ns and returns the destination so calls can be chained.
+    /// Hands both string objects to CopyString and returns the destination so calls can be chained.
     /// </summary>
     public static unsafe ATL.t* AssignString(ATL.t* str, ATL.t* strSrc)
     {
-        ns((ATL.y*)str, (ATL.y*)strSrc);
+        CopyString((ATL.y*)str, (ATL.y*)strSrc);
         return str;
     }
     /// <summary>
-    /// A null pszSrc is passed to nw with length 0 rather than measured with wcslen.
+    /// A null pszSrc is passed to AppendChars with length 0 rather than measured with wcslen.
     /// </summary>
     public static unsafe ATL.t* AppendString(ATL.t* str, ushort* pszSrc)
     {
@@ -473,7 +473,7 @@ internal partial class Module
             length = 0;
         else
             length = (int)(wcslen(pszSrc));
-        nw((ATL.y*)str, pszSrc, length);
+        AppendChars((ATL.y*)str, pszSrc, length);
         return str;
     }
     public static uint GetConversionCodePage()
@@ -481,7 +481,8 @@ internal partial class Module
         return 3U;
     }
     /// <summary>
-    /// Same null handling as AppendString, but the text goes to nt with the measured length.
+    /// Same null handling as AppendString, but the text goes to AssignChars with the measured
+    /// length.
     /// </summary>
     public static unsafe ATL.t* AssignString(ATL.t* str, ushort* pszSrc)
     {
@@ -490,7 +491,7 @@ internal partial class Module
             length = 0;
         else
             length = (int)(wcslen(pszSrc));
-        nt((ATL.y*)str, pszSrc, length);
+        AssignChars((ATL.y*)str, pszSrc, length);
         return str;
     }
     /// <summary>
@@ -505,8 +506,8 @@ internal partial class Module
             *((int*)((nint)array + 12)) = nGrowBy;
         }
         uint count;
-        // Size 0 runs np on every element, frees the buffer and zeroes the data pointer, count and
-        // capacity, leaving the array as InitStringArray leaves it.
+        // Size 0 runs DestroyString on every element, frees the buffer and zeroes the data pointer,
+        // count and capacity, leaving the array as InitStringArray leaves it.
         if (nNewSize == 0U)
         {
             uint remaining;
@@ -522,7 +523,7 @@ internal partial class Module
                     remaining = existing;
                     do
                     {
-                        np(current);
+                        DestroyString(current);
                         current = (ATL.t*)((nint)current + 4);
                         remaining = remaining - 1U;
                     }
@@ -539,7 +540,7 @@ internal partial class Module
             count = ((uint)(*((int*)((nint)array + 4))));
             if (nNewSize > count)
             {
-                mt((ATL.t*)((int)(count * 4U) + (*((int*)array))), nNewSize - count);
+                ConstructStrings((ATL.t*)((int)(count * 4U) + (*((int*)array))), nNewSize - count);
             }
             else if (count > nNewSize)
             {
@@ -556,9 +557,9 @@ internal partial class Module
                 return false;
             }
             // The count is reread after growth because only the slots from count up to nNewSize
-            // still need mt.
+            // still need ConstructStrings.
             count = ((uint)(*((int*)((nint)array + 4))));
-            mt((ATL.t*)((int)(count * 4U) + (*((int*)array))), nNewSize - count);
+            ConstructStrings((ATL.t*)((int)(count * 4U) + (*((int*)array))), nNewSize - count);
             *((int*)((nint)array + 4)) = (int)nNewSize;
         }
         return true;
@@ -582,7 +583,7 @@ internal partial class Module
                 remaining = count;
                 do
                 {
-                    np(current);
+                    DestroyString(current);
                     current = (ATL.t*)((nint)current + 4);
                     remaining = remaining - 1U;
                 }
@@ -628,24 +629,24 @@ internal partial class Module
         int* count = (int*)((nint)array + 4);
         index = (uint)(*count);
         // A full buffer is grown to at least count+1 slots; if growth fails, the same code
-        // ThrowOutOfMemory uses is passed to nb.
+        // ThrowOutOfMemory uses is passed to ThrowHResult.
         if (index >= ((uint)(*((int*)((nint)array + 8)))))
         {
-            bool grown = GrowStringArrayBuffer(array, index + 1U);
-            if (!grown)
+            if (!GrowStringArrayBuffer(array, index + 1U))
             {
-                nb(-2147024882);
+                ThrowHResult(EOutOfMemory);
             }
         }
         slot = (ATL.t*)((int)(index * 4U) + (*((int*)array)));
-        // The flag tells the finally block whether nq completed; if nq throws, the exception
-        // leaves before the count increment, so the slot stays outside the array.
+        // The flag tells the finally block whether ConstructString completed; if ConstructString
+        // throws, the exception leaves before the count increment, so the slot stays outside the
+        // array.
         bool constructed = false;
         try
         {
             if (slot != null)
             {
-                nq(slot, element);
+                ConstructString(slot, element);
             }
             constructed = true;
         }
@@ -668,13 +669,13 @@ internal partial class Module
     {
         if (iElement >= ((uint)(*((int*)((nint)array + 4)))))
         {
-            nb(-2147024809);
+            ThrowHResult(-2147024809);
         }
         return (ATL.t*)((int)(iElement * 4U) + (*((int*)array)));
     }
     /// <summary>
-    /// Same append scheme as AddString, but for 8-byte Directory.User slots filled through os and
-    /// grown by GrowUserArrayBuffer.
+    /// Same append scheme as AddString, but for 8-byte Directory.User slots filled through
+    /// ConstructUser and grown by GrowUserArrayBuffer.
     /// </summary>
     public static unsafe uint AddUser(ATL.aq* array, Directory.User* element)
     {
@@ -684,10 +685,9 @@ internal partial class Module
         index = (uint)(*count);
         if (index >= ((uint)(*((int*)((nint)array + 8)))))
         {
-            bool grown = GrowUserArrayBuffer(array, index + 1U);
-            if (!grown)
+            if (!GrowUserArrayBuffer(array, index + 1U))
             {
-                nb(-2147024882);
+                ThrowHResult(EOutOfMemory);
             }
         }
         // The slot address uses index*8 because each user element takes 8 bytes.
@@ -697,7 +697,7 @@ internal partial class Module
         {
             if (slot != null)
             {
-                os(slot, element);
+                ConstructUser(slot, element);
             }
             constructed = true;
         }
@@ -786,7 +786,7 @@ internal partial class Module
     }
     /// <summary>
     /// A null pSrc stores a null BSTR and returns. Otherwise A2WBSTR is called with length -1; if
-    /// it yields null, an error code goes to nb and the field is left null.
+    /// it yields null, an error code goes to ThrowHResult and the field is left null.
     /// </summary>
     public static unsafe ATL.CComBSTR* InitBstrFromAnsi(ATL.CComBSTR* bstr, sbyte* pSrc)
     {
@@ -798,14 +798,14 @@ internal partial class Module
             {
                 return bstr;
             }
-            nb(-2147024882);
+            ThrowHResult(EOutOfMemory);
         }
         *((int*)bstr) = 0;
         return bstr;
     }
     public static unsafe void DestroyLsaError(LSAError* error)
     {
-        oe((SystemError*)error);
+        DestroySystemError((SystemError*)error);
     }
     /// <summary>
     /// Fills an LSA_UNICODE_STRING in place without copying: Length is the byte count without the
@@ -829,22 +829,13 @@ internal partial class Module
         }
     }
     /// <summary>
-    /// Calls pv on the policy, then reports whether the byte at offset 4 is nonzero.
+    /// Calls OpenPolicy on the policy, then reports whether the byte at offset 4 is nonzero.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool EnsurePolicyOpen(LSAPolicy* policy)
     {
-        pv(policy);
-        int isOpen;
-        if ((*((sbyte*)((nint)policy + 4))) == 0)
-        {
-            isOpen = 0;
-        }
-        else
-        {
-            isOpen = 1;
-        }
-        return isOpen != 0;
+        OpenPolicy(policy);
+        return (*((sbyte*)((nint)policy + 4))) != 0;
     }
     /// <summary>
     /// The domain name pointer is the first word of the NTDomain object.
@@ -854,12 +845,12 @@ internal partial class Module
         return (ushort*)(*((int*)domain));
     }
     /// <summary>
-    /// Same pattern as DeleteString: ql runs always, and delete runs only when bit 0 of flags is
-    /// set.
+    /// Same pattern as DeleteString: DestroyNTDomain runs always, and delete runs only when bit 0
+    /// of flags is set.
     /// </summary>
     public static unsafe void* DeleteDomain(NTDomain* domain, uint flags)
     {
-        ql(domain);
+        DestroyNTDomain(domain);
         if ((flags & 1U) != 0U)
         {
             delete(domain);
@@ -891,11 +882,11 @@ internal partial class Module
     }
     public static unsafe void DestroyDomainList(ATL.bg* list)
     {
-        qg(list);
+        RemoveAllDomains(list);
     }
     /// <summary>
-    /// Calls oy on every 8-byte user element, then frees the buffer. Like DestroyStringArray, it
-    /// leaves the header fields unchanged.
+    /// Calls DestroyUser on every 8-byte user element, then frees the buffer. Like
+    /// DestroyStringArray, it leaves the header fields unchanged.
     /// </summary>
     public static unsafe void DestroyUserArray(ATL.aq* array)
     {
@@ -912,7 +903,7 @@ internal partial class Module
                 remaining = count;
                 do
                 {
-                    oy(current);
+                    DestroyUser(current);
                     current = (Directory.User*)((nint)current + 8);
                     remaining = remaining - 1U;
                 }
@@ -923,7 +914,8 @@ internal partial class Module
     }
     /// <summary>
     /// Pushes the node onto the free list at offset 16 and decrements the count. When the count
-    /// reaches 0, qg is called on the whole list, the same call DestroyDomainList makes.
+    /// reaches 0, RemoveAllDomains is called on the whole list, the same call DestroyDomainList
+    /// makes.
     /// </summary>
     public static unsafe void FreeDomainNode(ATL.bg* list, ATL.bg.CNode* pNode)
     {
@@ -932,16 +924,16 @@ internal partial class Module
         *((int*)((nint)list + 8)) = (*((int*)((nint)list + 8))) - 1;
         if (0 == (*((int*)((nint)list + 8))))
         {
-            qg(list);
+            RemoveAllDomains(list);
         }
     }
     /// <summary>
-    /// Passes a single character to mx, the same call AppendErrorInfo uses for its surrounding
-    /// characters.
+    /// Passes a single character to AppendChar, the same call AppendErrorInfo uses for its
+    /// surrounding characters.
     /// </summary>
     public static unsafe ATL.t* AppendString(ATL.t* str, ushort ch)
     {
-        mx((ATL.y*)str, ch);
+        AppendChar((ATL.y*)str, ch);
         return str;
     }
     public static unsafe void DestroyPrintMgr(PrintMgr* manager)
@@ -964,7 +956,7 @@ internal partial class Module
             }
             else
             {
-                nb(-2147024882);
+                ThrowHResult(EOutOfMemory);
             }
             uint remaining;
             int lastIndex;
@@ -1016,8 +1008,8 @@ internal partial class Module
     }
     /// <summary>
     /// Returns 0 on success. A structured exception from InitializeCriticalSection is caught: the
-    /// code -1073741801 maps to -2147024882, the value ThrowOutOfMemory uses, and any other code
-    /// maps to -2147467259.
+    /// code StatusNoMemory maps to EOutOfMemory, the value ThrowOutOfMemory uses, and any other
+    /// code maps to EFail.
     /// </summary>
     public static unsafe int InitCriticalSection(ATL.CComCriticalSection* section)
     {
@@ -1028,12 +1020,10 @@ internal partial class Module
         }
         catch
         {
-            int failure;
-            if (-1073741801 != Marshal.GetExceptionCode())
-                failure = -2147467259;
+            if (StatusNoMemory != Marshal.GetExceptionCode())
+                result = EFail;
             else
-                failure = -2147024882;
-            result = failure;
+                result = EOutOfMemory;
         }
         return result;
     }
